@@ -2,13 +2,11 @@ using GalaSoft.MvvmLight;
 using System;
 using GalaSoft.MvvmLight.Command;
 using Masuit.Tools.Security;
-using Masuit.Tools.Win32;
 using Newtonsoft.Json.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using TelmeLor.ERPI.AppCode.Utils;
 
-namespace TelmeLor.ERP
+namespace TelmeLor.ERP.ViewModel
 {
     public class LoginViewModel : ViewModelBase
     {

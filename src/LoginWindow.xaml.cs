@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
-using HandyControl.Tools;
 using Masuit.Tools.Security;
 using Newtonsoft.Json.Linq;
 using TelmeLor.ERP.Util;
@@ -218,7 +217,7 @@ namespace TelmeLor.ERP
             LoginBtn.IsEnabled = false;
             Prompt.Content = "正在登录...";
 
-            var encryptedPassword = RsaCrypt.RSAEncrypt(userPassword, "RSA_PUBLIC_KEY_PLACEHOLDER");
+            var encryptedPassword = RsaCrypt.RSAEncrypt(userPassword, Constant.Rsa_PublicKey);
             var jObject = HttpUtil.Request(Constant.Url_Login, new { LoginAccount = userName, PassWord = encryptedPassword }, "", "", 10000);
             int code = jObject["code"].ToObject<int>();
             if (code == 200)

@@ -79,6 +79,7 @@ namespace TelmeLor.ERP
             //右键菜单菜单
             Browser.MenuHandler = new MenuHandler();
 
+            this.Browser.BrowserSettings = setting;
             this.Browser.BrowserSettings.DefaultEncoding = "UTF-8";
             this.Browser.BrowserSettings.AcceptLanguageList = "zh-CN,zh;q=0.8";
 
