@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
@@ -121,7 +122,7 @@ namespace TelmeLor.ERP
                     var isChecked = data["Checked"].Value<bool>();
                     UserChecked.IsChecked = isChecked;
                     if (isChecked)
-                        UserPassword.Password = Encrypt.DesDecrypt(data["Password"].Value<string>(), "CHANGEME");
+                        UserPassword.Password = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(data["Password"].Value<string>()), null, DataProtectionScope.CurrentUser));
                 }
 
                 Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HELPER_DIRECTORY", "HELPER_EXECUTABLE"));
@@ -147,7 +148,7 @@ namespace TelmeLor.ERP
                 var data = new
                 {
                     UserName,
-                    Password = Checked ? Encrypt.DesEncrypt(Password, "CHANGEME") : string.Empty,
+                    Password = Checked ? Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(Password), null, DataProtectionScope.CurrentUser)) : string.Empty,
                     Checked
                 };
 

@@ -24,7 +24,7 @@ namespace TelmeLor.ERP.Tests
         }
 
         [Fact]
-        public void Login_RightPasswordGetsAppInfoAndNewToken_WrongOneIsRefused()
+        public void Login_RightPasswordGetsAppInfoAndNewToken_WrongOneAndUnreachableServerAreRefused()
         {
             JObject first = Login("admin123");
             Assert.Equal(200, first["code"].ToObject<int>());
@@ -36,6 +36,10 @@ namespace TelmeLor.ERP.Tests
             JObject wrong = Login("wrong");
             Assert.NotEqual(200, wrong["code"].ToObject<int>());
             Assert.Equal("用户名或密码错误", wrong["message"].ToObject<string>());
+
+            JObject unreachable = HttpUtil.Request("http://127.0.0.1:1/api/login", new { LoginAccount = "admin" }, "", "", 10000);
+            Assert.NotEqual(200, unreachable["code"].ToObject<int>());
+            Assert.False(string.IsNullOrEmpty(unreachable["message"].ToObject<string>()));
         }
 
         [Fact]
