@@ -72,7 +72,7 @@ namespace TelmeLor.ERP
         /// <summary>
         /// 获取登录记录文件路径
         /// </summary>
-        private string SaveLoginCache()
+        private string GetLoginCachePath()
         {
             try
             {
@@ -113,7 +113,7 @@ namespace TelmeLor.ERP
             // 读取设置
             try
             {
-                string loginPath = SaveLoginCache();
+                string loginPath = GetLoginCachePath();
                 if (!string.IsNullOrWhiteSpace(loginPath))
                 {
                     JObject data = JObject.Parse(File.ReadAllText(loginPath));
@@ -142,7 +142,7 @@ namespace TelmeLor.ERP
             // 写入设置
             try
             {
-                string loginPath = SaveLoginCache();
+                string loginPath = GetLoginCachePath();
                 if (string.IsNullOrWhiteSpace(loginPath)) return;
 
                 var data = new
