@@ -39,10 +39,9 @@ namespace TelmeLor.ERP
             GetLoginCache();
             DataContext = new LoginViewModel();
 
-            this.MouseDown += (e, o) =>
+            this.MouseDown += (sender, args) =>
             {
-                var isPressed = o.LeftButton == MouseButtonState.Pressed;
-                if (!isPressed) return;
+                if (args.LeftButton != MouseButtonState.Pressed) return;
                 this.DragMove();
             };
 
@@ -243,8 +242,7 @@ namespace TelmeLor.ERP
         /// </summary>
         private void tbSoftwareKey_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            bool isDown = e.Key == Key.Enter;
-            if (!isDown) return;
+            if (e.Key != Key.Enter) return;
 
             Login(null, null);
         }

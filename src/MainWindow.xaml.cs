@@ -87,11 +87,9 @@ namespace TelmeLor.ERP
 
             Browser.Address = "http://app.example/blank.htm";
 
-            Browser.AddressChanged += new DependencyPropertyChangedEventHandler((sender, args) => {
+            Browser.AddressChanged += (sender, args) => {
 
-                var isLogout = (args.NewValue?.ToString()) == "http://app.example/logout.htm";
-
-                if (!isLogout)
+                if (args.NewValue?.ToString() != "http://app.example/logout.htm")
                     return;
 
                 Dispatcher.Invoke(() =>
@@ -101,7 +99,7 @@ namespace TelmeLor.ERP
                 }
                 );
 
-            });
+            };
 
             Browser.FrameLoadEnd += (s, e) =>
             {
@@ -118,7 +116,7 @@ namespace TelmeLor.ERP
                         Task.Run(() =>
                         {
 
-                            Thread.Sleep((int)1000);
+                            Thread.Sleep(1000);
 
                             this.Dispatcher.Invoke(() => Loading.Visibility = Visibility.Hidden);
 
@@ -134,7 +132,7 @@ namespace TelmeLor.ERP
             try {
                 if (_globalConfigJObj != null&&e.Key==Key.F12)
                 {
-                    var enableChromeDevTools = ((JToken)_globalConfigJObj[@"chromeDevTools"])?.Value<string>() ?? "";
+                    var enableChromeDevTools = _globalConfigJObj[@"chromeDevTools"]?.Value<string>() ?? "";
                     if (enableChromeDevTools.Equals("1"))
                     {
                         Browser.ShowDevTools();
